@@ -1,0 +1,47 @@
+using System;
+using System.Collections.Concurrent;
+using System.Threading.Tasks;
+using Volo.Abp.AspNetCore.SignalR;
+
+namespace Zalvotia.Ics.TowerCrane;
+
+public class TowerCraneHub : AbpHub
+{
+    private static ConcurrentDictionary<string, string[]> _cache = new ConcurrentDictionary<string, string[]>();
+
+    public override Task OnDisconnectedAsync(Exception? exception)
+    {
+        string[]? deviceNoArr;
+        if (_cache.TryRemove(Context.ConnectionId, out deviceNoArr)
+            && deviceNoArr != null && deviceNoArr.Length != 0)
+        {
+            foreach (var deviceNo in deviceNoArr)
+            {
+                Groups.RemoveFromGroupAsync(Context.ConnectionId,deviceNo);
+            }    
+        }            
+ 
+        return base.OnDisconnectedAsync(exception);
+    }
+
+    public virtual Task Heartbeat(string deviceNo)
+    {
+        return Task.CompletedTask;
+    }
+
+    public virtual Task Register(string[] deviceNoArr)
+    {
+        foreach (var deviceNo in deviceNoArr)
+        {
+            Groups.AddToGroupAsync(Context.ConnectionId,deviceNo);
+        }
+        
+        _cache.AddOrUpdate(Context.ConnectionId,deviceNoArr,(ol,ne) => deviceNoArr);
+        return Task.CompletedTask;
+    }
+
+    public virtual Task Registers(string deviceNoArr)
+    {
+        return Register(string.IsNullOrEmpty(deviceNoArr) ? Array.Empty<string>() : deviceNoArr.Split(','));
+    }
+}
