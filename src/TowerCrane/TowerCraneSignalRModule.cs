@@ -34,7 +34,7 @@ public class TowerCraneSignalRModule : AbpModule
         {
             options.Resources
                 .Get<TowerCraneResource>()
-                .AddBaseTypes(typeof(Localization.Resources.AbpUi.AbpUiResource));
+                .AddBaseTypes(typeof(global::Localization.Resources.AbpUi.AbpUiResource));
         });
     }
 
