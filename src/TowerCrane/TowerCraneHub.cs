@@ -9,7 +9,7 @@ public class TowerCraneHub : AbpHub
 {
     private static ConcurrentDictionary<string, string[]> _cache = new ConcurrentDictionary<string, string[]>();
 
-    public override Task OnDisconnectedAsync(Exception? exception)
+    public override async Task OnDisconnectedAsync(Exception? exception)
     {
         string[]? deviceNoArr;
         if (_cache.TryRemove(Context.ConnectionId, out deviceNoArr)
@@ -17,11 +17,11 @@ public class TowerCraneHub : AbpHub
         {
             foreach (var deviceNo in deviceNoArr)
             {
-                Groups.RemoveFromGroupAsync(Context.ConnectionId,deviceNo);
+                await Groups.RemoveFromGroupAsync(Context.ConnectionId,deviceNo);
             }    
         }            
  
-        return base.OnDisconnectedAsync(exception);
+        await base.OnDisconnectedAsync(exception);
     }
 
     public virtual Task Heartbeat(string deviceNo)
@@ -29,15 +29,14 @@ public class TowerCraneHub : AbpHub
         return Task.CompletedTask;
     }
 
-    public virtual Task Register(string[] deviceNoArr)
+    public virtual async Task Register(string[] deviceNoArr)
     {
         foreach (var deviceNo in deviceNoArr)
         {
-            Groups.AddToGroupAsync(Context.ConnectionId,deviceNo);
+            await Groups.AddToGroupAsync(Context.ConnectionId,deviceNo);
         }
         
         _cache.AddOrUpdate(Context.ConnectionId,deviceNoArr,(ol,ne) => deviceNoArr);
-        return Task.CompletedTask;
     }
 
     public virtual Task Registers(string deviceNoArr)
