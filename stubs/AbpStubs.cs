@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
-using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc.ApplicationParts;
 using Microsoft.AspNetCore.Routing;
 using Microsoft.AspNetCore.SignalR;
@@ -19,9 +18,6 @@ namespace Microsoft.AspNetCore.Builder
     {
         public static IApplicationBuilder GetApplicationBuilder(this ApplicationInitializationContext context) =>
             context.ServiceProvider.GetRequiredService<IObjectAccessor<IApplicationBuilder>>().Value!;
-
-        public static IWebHostEnvironment GetEnvironment(this ApplicationInitializationContext context) =>
-            context.ServiceProvider.GetRequiredService<IWebHostEnvironment>();
 
         public static IApplicationBuilder UseConfiguredEndpoints(this IApplicationBuilder app, Action<IEndpointRouteBuilder> configure) =>
             app.UseEndpoints(configure);

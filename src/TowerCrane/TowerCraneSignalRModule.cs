@@ -41,7 +41,6 @@ public class TowerCraneSignalRModule : AbpModule
     public override void OnPostApplicationInitialization(ApplicationInitializationContext context)
     {
         var app = context.GetApplicationBuilder();
-        var env = context.GetEnvironment();
 
         app.UseConfiguredEndpoints(endpoints =>
         {
