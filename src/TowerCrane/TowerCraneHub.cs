@@ -36,7 +36,7 @@ public class TowerCraneHub : AbpHub
             await Groups.AddToGroupAsync(Context.ConnectionId,deviceNo);
         }
         
-        _cache.AddOrUpdate(Context.ConnectionId,deviceNoArr,(ol,ne) => deviceNoArr);
+        _cache.AddOrUpdate(Context.ConnectionId,deviceNoArr,(_,_) => deviceNoArr);
     }
 
     public virtual Task Registers(string deviceNoArr)

@@ -10,7 +10,7 @@ internal class TowerCraneHubRegisterCache
 
     public static void Add(string connectionId, string[] deviceNoArr)
     {
-        _cache.AddOrUpdate(connectionId,deviceNoArr,(ol,ne) => deviceNoArr);
+        _cache.AddOrUpdate(connectionId,deviceNoArr,(_,_) => deviceNoArr);
     }
 
     public static void Remove(string connectionId)
